@@ -13,7 +13,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
     /// <summary>
     /// Static helpers for error reporting and localized strings shared across the add-in.
     /// </summary>
-    class GeneralFunctions
+    partial class GeneralFunctions
     {
         /// <summary>
         /// This handles the Windows exception that the add-on is in the wrong version of the application.
@@ -70,19 +70,6 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
             {
                 //if an error occurs within the exception handler, there's nothing more to be done
             }
-        }
-
-        /// <summary>
-        /// Gets the resource message from the resource file.
-        /// </summary>
-        /// <param name="resourceName">The name of the resource file entry.</param>
-        /// <returns>The message text.</returns>
-        public static String GetResourceString(String resourceName)
-        {
-            // The manager is rebuilt on every call; lookups use the current UI-independent
-            // culture, and a missing key yields null, which then prints as empty text.
-            System.Resources.ResourceManager RM = new ResourceManager("VisiToolsToolbar_Addin.VisiTools", Assembly.GetExecutingAssembly());
-            return RM.GetString(resourceName, CultureInfo.CurrentCulture);
         }
 
         /// <summary>

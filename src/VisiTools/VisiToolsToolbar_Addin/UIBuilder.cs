@@ -241,6 +241,40 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 		}
 
 		/// <summary>
+		/// Build main toolbar
+		/// </summary>
+		private void BuildToolbar()
+		{
+			System.Diagnostics.Trace.WriteLine("UIBuilder::BuildToolbar");
+
+			try 
+			{
+				// The last argument makes the toolbar temporary.
+				Office.CommandBars commandBars = (Office.CommandBars) this.m_visioApplication.CommandBars;
+				Office.CommandBar newToolbar = commandBars.Add(Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.caption_MainMenu, Office.MsoBarPosition.msoBarTop, false, true);
+				newToolbar.Visible = true;
+				// Kept so ClearUI can delete the toolbar later.
+				this.m_mainToolbar = newToolbar;
+
+				this.m_listOfUIItems.Add(new VisiCommandBar(this.m_visioApplication, newToolbar, ButtonEnabled.AlwaysActive));
+
+				for (int i = m_listOfRegisteredVisiTools.Count - 1; i >= 0; i--)
+				{
+					// As in BuildMenu, each button goes in first, so the buttons end in registry order.
+					VisiToolRegItem nextTool = (VisiToolRegItem) m_listOfRegisteredVisiTools[i];
+					VisiCommandBarButton nextButton = AddToolbarItem(newToolbar, Office.MsoButtonStyle.msoButtonIconAndCaption, nextTool.Description, nextTool.Description, false, true, nextTool.ExeString, ButtonEnabled.DocumentActive);
+					LoadResIconForCommandBarButton(nextTool.FileName, 0, nextButton.CommandBarButton);
+				}
+			}
+			catch (System.Exception ex)
+			{
+				// Add error dialog
+				GeneralFunctions.HandleError(GeneralFunctions.GetResourceString("visiTools_ExceptionCaption"),
+					GeneralFunctions.GetResourceString("visiTools_ExceptionDescription"), ex);			
+			}
+		}
+
+		/// <summary>
 		/// Apply face and mask images to a command bar button
 		/// </summary>
 		/// <param name="commandBarButton">The button to which we are trying to add an icon</param>
@@ -444,6 +478,21 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 			return AddMenuItem(menuPopup, caption, tooltip, face, mask, beginGroup, enabled, markerEventActionArg, enabledState, isOurs, isOursValue, IsOursParent.None, false);
 		}
 		
+		/// <summary>
+		/// Before = 1 puts the new button first in the popup, and it is created as temporary.
+		/// </summary>
+		private VisiCommandBarButton AddMenuItem(Office.CommandBarPopup menuPopup, string caption, string tooltip, System.Drawing.Image face, System.Drawing.Image mask, bool beginGroup, bool enabled, string markerEventActionArg, ButtonEnabled enabledState, bool isOurs, bool isOursValue, IsOursParent isOursParent, bool isOursParentValue)
+		{
+			Office.CommandBarButton addedButton = (Office.CommandBarButton)menuPopup.CommandBar.Controls.Add(
+				Office.MsoControlType.msoControlButton,
+				System.Type.Missing,
+				System.Type.Missing,
+				1,
+				true);
+
+			return AddButton(addedButton, ":menuitem:", caption, tooltip, face, mask, beginGroup, enabled, markerEventActionArg, enabledState);
+		}
+		
 		internal VisiCommandBarPopUp AddParentMenuItem(Office.CommandBarPopup menuPopup, string caption, string tooltip, string tag, bool beginGroup, bool enabled, ButtonEnabled enabledState, bool isOurs, bool isOursValue, out Office.CommandBarPopup newPopup)
 		{
 			return AddParentMenuItem(menuPopup, caption, tooltip, tag, beginGroup, enabled, enabledState, isOurs, isOursValue, IsOursParent.None, false, out newPopup);
@@ -505,6 +554,41 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 		internal VisiCommandBarButton AddToolbarItem(Office.CommandBar toolbar, Office.MsoButtonStyle style, string caption, string tooltip, bool beginGroup, bool enabled, string markerEventActionArg, ButtonEnabled enabledState, bool isOurs, bool isOursValue, IsOursParent isOursParent, bool isOursParentValue)
 		{
 			return AddToolbarItem(toolbar, style, caption, tooltip, null, null, beginGroup, enabled, markerEventActionArg, enabledState, isOurs, isOursValue, isOursParent, isOursParentValue);
+		}
+		
+		internal VisiCommandBarButton AddToolbarItem(Office.CommandBar toolbar, Office.MsoButtonStyle style, string caption, string tooltip, System.Drawing.Image face, System.Drawing.Image mask, bool beginGroup, bool enabled, string markerEventActionArg, ButtonEnabled enabledState, bool isOurs, bool isOursValue, IsOursParent isOursParent, bool isOursParentValue)
+		{
+			Office.CommandBarButton addedButton = (Office.CommandBarButton)toolbar.Controls.Add(
+				Office.MsoControlType.msoControlButton,
+				System.Type.Missing,
+				System.Type.Missing,
+				1,
+				true);
+			addedButton.Style = style;
+
+			return AddButton(addedButton, ":toolbaritem:", caption, tooltip, face, mask, beginGroup, enabled, markerEventActionArg, enabledState);
+		}
+
+		/// <summary>
+		/// Sets up an added menu or toolbar button and wraps it in a VisiCommandBarButton, whose
+		/// clicks go to VT_Application.CommandBarButton_Click with the action in the Parameter.
+		/// </summary>
+		private VisiCommandBarButton AddButton(Office.CommandBarButton addedButton, string kind, string caption, string tooltip, System.Drawing.Image face, System.Drawing.Image mask, bool beginGroup, bool enabled, string markerEventActionArg, ButtonEnabled enabledState)
+		{
+			addedButton.Caption = caption;
+			addedButton.TooltipText = tooltip;
+			addedButton.BeginGroup = beginGroup;
+			addedButton.Enabled = enabled;
+			addedButton.Tag = VT_Application.GetInstance.ApplicationID + kind + markerEventActionArg;
+			addedButton.Parameter = "/app=" + VT_Application.GetInstance.ApplicationID + "/action=" + markerEventActionArg;
+			LoadResIconForCommandBarButton(addedButton, face, mask);
+
+			VisiCommandBarButton visiCommandBarButton = new VisiCommandBarButton(this.m_visioApplication, addedButton, enabledState);
+
+			// store a reference to the button so that it's wrapper handles its events and clean up.
+			this.m_listOfUIItems.Add(visiCommandBarButton);
+
+			return visiCommandBarButton;
 		}
         #endregion
     }

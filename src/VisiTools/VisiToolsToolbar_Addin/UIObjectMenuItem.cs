@@ -127,6 +127,23 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
 		}
 		#endregion
 
+      #region VisioApplication Event Connection
+		//========================================================
+		private void VisioEvents_Connect() {
+			Visio.Application visioApplication = VT_Application.GetInstance.VisioApplication;
+			visioApplication.WindowChanged += new EApplication_WindowChangedEventHandler(EventHandler_VisioApplication_WindowChanged);
+			visioApplication.WindowActivated += new EApplication_WindowActivatedEventHandler(EventHandler_VisioApplication_WindowActivated);
+			visioApplication.BeforeDocumentClose += new EApplication_BeforeDocumentCloseEventHandler(EventHandler_VisioApplication_BeforeDocumentClose);
+		}
+
+		private void VisioEvents_Disconnect() {
+			Visio.Application visioApplication = VT_Application.GetInstance.VisioApplication;
+			visioApplication.WindowChanged -= new EApplication_WindowChangedEventHandler(EventHandler_VisioApplication_WindowChanged);
+			visioApplication.WindowActivated -= new EApplication_WindowActivatedEventHandler(EventHandler_VisioApplication_WindowActivated);
+			visioApplication.BeforeDocumentClose -= new EApplication_BeforeDocumentCloseEventHandler(EventHandler_VisioApplication_BeforeDocumentClose);
+		}
+		#endregion
+
       #region VisioApplication Event Handlers
 		//========================================================
 		private void EventHandler_VisioApplication_WindowChanged(Window visioWindow) {

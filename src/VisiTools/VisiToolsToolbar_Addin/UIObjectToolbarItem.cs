@@ -176,6 +176,31 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 		}
 
 
+		#region EVENT CONNECTION
+		/// <summary>
+		/// Joins the event handlers to the application's events.
+		/// </summary>
+		private void VisioEvents_Connect()
+		{
+			Visio.Application visioApplication = VT_Application.GetInstance.VisioApplication;
+			visioApplication.WindowChanged += new Visio.EApplication_WindowChangedEventHandler(EventHandler_VisioApplication_WindowChanged);
+			visioApplication.WindowActivated += new Visio.EApplication_WindowActivatedEventHandler(EventHandler_VisioApplication_WindowActivated);
+			visioApplication.BeforeDocumentClose += new Visio.EApplication_BeforeDocumentCloseEventHandler(EventHandler_VisioApplication_BeforeDocumentClose);
+		}
+
+		/// <summary>
+		/// Takes the event handlers off the application's events.
+		/// </summary>
+		private void VisioEvents_Disconnect()
+		{
+			Visio.Application visioApplication = VT_Application.GetInstance.VisioApplication;
+			visioApplication.WindowChanged -= new Visio.EApplication_WindowChangedEventHandler(EventHandler_VisioApplication_WindowChanged);
+			visioApplication.WindowActivated -= new Visio.EApplication_WindowActivatedEventHandler(EventHandler_VisioApplication_WindowActivated);
+			visioApplication.BeforeDocumentClose -= new Visio.EApplication_BeforeDocumentCloseEventHandler(EventHandler_VisioApplication_BeforeDocumentClose);
+		}
+		#endregion EVENT CONNECTION
+
+
 		#region EVENT OVERRIDABLE HANDLERS
 		//*************************************************************************
 		// EVENT OVERRIDABLE HANDLER METHODS

@@ -49,6 +49,10 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
                         m_visiToolsUI.Dispose();
                         m_visiToolsUI = null;
                     }
+                    if(m_uiBuilder != null) {
+                        m_uiBuilder.Dispose();
+                        m_uiBuilder = null;
+                    }
                     m_visioApplication = null;
                 }
             }
@@ -156,6 +160,23 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
         /// Gets the identifier of the application.
         /// </summary>
         internal string ApplicationID { get { return "visitools"; } }
+        #endregion
+
+        #region VisioApplicationEvent Connection
+        //========================================================
+        /// <summary>
+        /// Joins the event handlers to the application's events.
+        /// </summary>
+        private void VisioEvents_Connect(){
+            m_visioApplication.MarkerEvent += new EApplication_MarkerEventEventHandler(VisioApplicationEvent_MarkerEvent);
+        }
+
+        /// <summary>
+        /// Takes the event handlers off the application's events.
+        /// </summary>
+        private void VisioEvents_Disconnect(){
+            m_visioApplication.MarkerEvent -= new EApplication_MarkerEventEventHandler(VisioApplicationEvent_MarkerEvent);
+        }
         #endregion
 
         #region VisioApplicationEvent Handlers

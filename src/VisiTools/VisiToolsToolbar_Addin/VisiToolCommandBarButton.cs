@@ -77,6 +77,19 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
 		}
 		#endregion
 
+        #region VisioApplicationEvent Connection
+		//========================================================
+		private void VisioEvents_Connect() {
+			VT_Application.GetInstance.VisioApplication.NoEventsPending += new EApplication_NoEventsPendingEventHandler(VisioApplicationEvent_NoEventsPending);
+			VT_Application.GetInstance.VisioApplication.VisioIsIdle += new EApplication_VisioIsIdleEventHandler(VisioApplication_VisioIsIdle);
+		}
+
+		private void VisioEvents_Disconnect() {
+			VT_Application.GetInstance.VisioApplication.NoEventsPending -= new EApplication_NoEventsPendingEventHandler(VisioApplicationEvent_NoEventsPending);
+			VT_Application.GetInstance.VisioApplication.VisioIsIdle -= new EApplication_VisioIsIdleEventHandler(VisioApplication_VisioIsIdle);
+		}
+		#endregion
+
         #region VisioApplicationEvent Handlers
 		//========================================================
 		

@@ -509,6 +509,102 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 			return successful;
 		}
 
+		private bool BuildVisiToolsMenuWithCommandBars()
+		{
+			bool successful = false;
+
+			try
+			{
+				OfficeCore.CommandBars commandBars = (OfficeCore.CommandBars) VT_Application.GetInstance.VisioApplication.CommandBars;
+				OfficeCore.CommandBar menuBar = commandBars["Menu Bar"];
+
+				OfficeCore.CommandBarPopup visiToolsMenu = (OfficeCore.CommandBarPopup) menuBar.Controls.Add(OfficeCore.MsoControlType.msoControlPopup, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+				visiToolsMenu.Caption = GeneralFunctions.GetResourceString("visiTools_MenuCaption");
+
+				// CommandBarEventHandler opens the About box for the button tagged "About".
+				OfficeCore.CommandBarButton aboutButton = (OfficeCore.CommandBarButton) visiToolsMenu.Controls.Add(OfficeCore.MsoControlType.msoControlButton, System.Type.Missing, System.Type.Missing, System.Type.Missing, true);
+				aboutButton.Caption = Properties.Resources.menu_ShowAbout_Caption;
+				aboutButton.TooltipText = Properties.Resources.menu_ShowAbout_ToolTip;
+				aboutButton.Tag = "About";
+				AddClickEventHandler(aboutButton);
+
+				foreach (VisiToolRegItem visiToolRegItem in m_listOfRegisteredVisiTools)
+					AddVisiToolButton(visiToolsMenu.Controls, visiToolRegItem, "vt_" + visiToolRegItem.ExeString);
+
+				successful = true;
+			}
+			catch(Exception exp)
+			{
+				GeneralFunctions.HandleError(GeneralFunctions.GetResourceString("visiTools_ExceptionCaption"),
+														   GeneralFunctions.GetResourceString("visiTools_ExceptionDescription"), 
+														   exp);
+			}
+
+			return successful;
+		}
+
+		private bool BuildVisiToolsToolbarWithCommandBars()
+		{
+			bool successful = false;
+
+			try
+			{
+				OfficeCore.CommandBars commandBars = (OfficeCore.CommandBars) VT_Application.GetInstance.VisioApplication.CommandBars;
+				// The last argument makes the toolbar temporary.
+				OfficeCore.CommandBar visiTbar = commandBars.Add(GeneralFunctions.GetResourceString("visiTools_ToolbarCaption"), OfficeCore.MsoBarPosition.msoBarTop, false, true);
+				visiTbar.Visible = true;
+
+				// The menu button of the same tool updates these through the "_toolbaritem" tag.
+				foreach (VisiToolRegItem visiToolRegItem in m_listOfRegisteredVisiTools)
+					AddVisiToolButton(visiTbar.Controls, visiToolRegItem, "vt_" + visiToolRegItem.ExeString + "_toolbaritem");
+
+				successful = true;
+			}
+			catch(Exception exp)
+			{
+				GeneralFunctions.HandleError(GeneralFunctions.GetResourceString("visiTools_ExceptionCaption"),
+														   GeneralFunctions.GetResourceString("visiTools_ExceptionDescription"), 
+														   exp);
+			}
+
+			return successful;
+		}
+
+		/// <summary>
+		/// Adds a tool's button, which runs its add-on through a CommandBarEventHandler, and the
+		/// VisiToolCommandBarButton that keeps its state.
+		/// </summary>
+		/// <param name="controls">The controls of the menu or toolbar.</param>
+		/// <param name="visiToolRegItem">The registered tool.</param>
+		/// <param name="tag">The button's tag.</param>
+		private void AddVisiToolButton(OfficeCore.CommandBarControls controls, VisiToolRegItem visiToolRegItem, string tag)
+		{
+			// The add-on name is the button's Parameter, which CommandBarEventHandler runs.
+			OfficeCore.CommandBarButton visiToolButton = (OfficeCore.CommandBarButton) controls.Add(OfficeCore.MsoControlType.msoControlButton, System.Type.Missing, visiToolRegItem.ExeString, System.Type.Missing, true);
+			visiToolButton.Caption = visiToolRegItem.Description;
+			visiToolButton.TooltipText = visiToolRegItem.Description;
+			visiToolButton.Tag = tag;
+			AddClickEventHandler(visiToolButton);
+			LoadResIconForCommandBarButton(visiToolRegItem.FileName, 0, visiToolButton);
+
+			VisiToolCommandBarButton visiToolCommandBarButton = new VisiToolCommandBarButton();
+			visiToolCommandBarButton.Tag = tag;
+			visiToolCommandBarButton.Type = visiToolRegItem.Type;
+			visiToolCommandBarButton.CommandBarButton = visiToolButton;
+			m_listOfUIItems.Add(visiToolCommandBarButton);
+		}
+
+		/// <summary>
+		/// Sends the button's clicks to a new CommandBarEventHandler, kept while the UI lives.
+		/// </summary>
+		/// <param name="commandBarButton">The button.</param>
+		private void AddClickEventHandler(OfficeCore.CommandBarButton commandBarButton)
+		{
+			CommandBarEventHandler clickEventHandler = new CommandBarEventHandler();
+			commandBarButton.Click += new OfficeCore._CommandBarButtonEvents_ClickEventHandler(clickEventHandler.CommandBarButtonClick);
+			m_listOfClickEventHandlers.Add(clickEventHandler);
+		}
+
 		#endregion UI CREATION METHODS
 
 

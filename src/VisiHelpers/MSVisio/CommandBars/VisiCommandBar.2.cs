@@ -22,6 +22,10 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
         AlwaysActive = 1,
         DocumentActive = 2,
         SelectionActive = 4,
+        /// <summary>
+        /// UpdateState leaves such an item in the state it was created with.
+        /// </summary>
+        AlwaysDisabled = 8,
     }
 
     /// <summary>

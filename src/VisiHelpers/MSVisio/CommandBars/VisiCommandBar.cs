@@ -101,10 +101,22 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 
 		private void VisioEvents_Connect()
 		{
+			m_visioApplication.NoEventsPending += new Visio.EApplication_NoEventsPendingEventHandler(VisioApplicationEvent_NoEventsPending);
+			m_visioApplication.AppObjActivated += new Visio.EApplication_AppObjActivatedEventHandler(VisioApplication_AppObjActivated);
+			m_visioApplication.SelectionChanged += new Visio.EApplication_SelectionChangedEventHandler(VisioApplication_SelectionChanged);
+			m_visioApplication.WindowActivated += new Visio.EApplication_WindowActivatedEventHandler(VisioApplication_WindowActivated);
+			m_visioApplication.WindowOpened += new Visio.EApplication_WindowOpenedEventHandler(VisioApplication_WindowOpened);
+			m_visioApplication.BeforeWindowClosed += new Visio.EApplication_BeforeWindowClosedEventHandler(VisioApplication_BeforeWindowClosed);
 		}
 		
 		private void VisioEvents_Disconnect()
 		{
+			m_visioApplication.NoEventsPending -= new Visio.EApplication_NoEventsPendingEventHandler(VisioApplicationEvent_NoEventsPending);
+			m_visioApplication.AppObjActivated -= new Visio.EApplication_AppObjActivatedEventHandler(VisioApplication_AppObjActivated);
+			m_visioApplication.SelectionChanged -= new Visio.EApplication_SelectionChangedEventHandler(VisioApplication_SelectionChanged);
+			m_visioApplication.WindowActivated -= new Visio.EApplication_WindowActivatedEventHandler(VisioApplication_WindowActivated);
+			m_visioApplication.WindowOpened -= new Visio.EApplication_WindowOpenedEventHandler(VisioApplication_WindowOpened);
+			m_visioApplication.BeforeWindowClosed -= new Visio.EApplication_BeforeWindowClosedEventHandler(VisioApplication_BeforeWindowClosed);
 		}
 
 		private void VisioApplicationEvent_NoEventsPending(Visio.Application visioApplication)
