@@ -16,6 +16,7 @@ namespace VisioHost
 		{
 			public int Depth;
 			public string Caption;
+			public string Path;
 			public bool Enabled;
 			public Action Click;
 		}
@@ -71,7 +72,7 @@ namespace VisioHost
 							}
 							break;
 						case "click":
-							Entry clicked = Entries(application).Find(entry => entry.Caption == argument && entry.Click != null);
+							Entry clicked = Entries(application).Find(entry => (entry.Caption == argument || entry.Path == argument) && entry.Click != null);
 							if (clicked == null)
 								Console.WriteLine("no item " + argument);
 							else if (!clicked.Enabled)
@@ -103,49 +104,50 @@ namespace VisioHost
 
 		/// <summary>
 		/// Every command bar with its controls, then the custom UIObject menus and toolbars with their
-		/// items. A control's click executes it; an item's click runs its add-on, as Visio does.
+		/// items, each also found by its path ("Menu Bar/VisiTools/About VisiTools..."). A control's
+		/// click executes it; an item's click runs its add-on, as Visio does.
 		/// </summary>
 		private static List<Entry> Entries(Visio.Application application)
 		{
 			List<Entry> entries = new List<Entry>();
 			foreach (CommandBar bar in (CommandBars)application.CommandBars)
 			{
-				entries.Add(new Entry { Depth = 0, Caption = "[command bar] " + bar.Name, Enabled = bar.Enabled });
-				AddControls(entries, bar.Controls, 1);
+				entries.Add(new Entry { Depth = 0, Caption = "command bar: " + bar.Name, Enabled = bar.Enabled });
+				AddControls(entries, bar.Controls, 1, bar.Name);
 			}
 			if (application.CustomMenus != null)
 				foreach (Visio.MenuSet menuSet in application.CustomMenus.MenuSets)
 					foreach (Visio.Menu menu in menuSet.Menus)
 					{
-						entries.Add(new Entry { Depth = 0, Caption = "[custom menu] " + menu.Caption, Enabled = true });
+						entries.Add(new Entry { Depth = 0, Caption = "custom menu: " + menu.Caption, Enabled = true });
 						foreach (Visio.MenuItem item in menu.MenuItems)
-							AddItem(entries, application, item);
+							AddItem(entries, application, item, "custom menus/" + menu.Caption);
 					}
 			if (application.CustomToolbars != null)
 				foreach (Visio.ToolbarSet toolbarSet in application.CustomToolbars.ToolbarSets)
 					foreach (Visio.Toolbar toolbar in toolbarSet.Toolbars)
 					{
-						entries.Add(new Entry { Depth = 0, Caption = "[custom toolbar] " + toolbar.Caption, Enabled = true });
+						entries.Add(new Entry { Depth = 0, Caption = "custom toolbar: " + toolbar.Caption, Enabled = true });
 						foreach (Visio.ToolbarItem item in toolbar.ToolbarItems)
-							AddItem(entries, application, item);
+							AddItem(entries, application, item, "custom toolbars/" + toolbar.Caption);
 					}
 			return entries;
 		}
 
-		private static void AddControls(List<Entry> entries, CommandBarControls controls, int depth)
+		private static void AddControls(List<Entry> entries, CommandBarControls controls, int depth, string path)
 		{
 			foreach (CommandBarControl control in controls)
 			{
-				entries.Add(new Entry { Depth = depth, Caption = control.Caption, Enabled = control.Enabled, Click = control.Execute });
+				entries.Add(new Entry { Depth = depth, Caption = control.Caption, Path = path + "/" + control.Caption, Enabled = control.Enabled, Click = control.Execute });
 				CommandBarPopup popup = control as CommandBarPopup;
 				if (popup != null)
-					AddControls(entries, popup.Controls, depth + 1);
+					AddControls(entries, popup.Controls, depth + 1, path + "/" + control.Caption);
 			}
 		}
 
-		private static void AddItem(List<Entry> entries, Visio.Application application, Visio.UIEntry item)
+		private static void AddItem(List<Entry> entries, Visio.Application application, Visio.UIEntry item, string path)
 		{
-			entries.Add(new Entry { Depth = 1, Caption = item.Caption, Enabled = item.Enabled, Click = () => application.Addons[item.AddOnName].Run(string.Empty) });
+			entries.Add(new Entry { Depth = 1, Caption = item.Caption, Path = path + "/" + item.Caption, Enabled = item.Enabled, Click = () => application.Addons[item.AddOnName].Run(string.Empty) });
 		}
 	}
 }

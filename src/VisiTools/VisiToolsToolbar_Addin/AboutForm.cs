@@ -365,11 +365,13 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
 		private void linkLabelMarketingMessage1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			string url = "http://" + Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.linklabel_Marketing_Message1;
+			System.Diagnostics.Process.Start(url);
 		}
 
 		private void linkLabelMarketingMessage2_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			string url = "http://" + Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.linklabel_Marketing_Message2;
+			System.Diagnostics.Process.Start(url);
 		}
 	}
 }
