@@ -1,12 +1,14 @@
-// Test data: a VisiTools tool. Each run leaves a line in TestTool.log beside the tool and says so.
+// Test data: a VisiTools tool. Each run leaves a file of its own, TestTool.<process id>.ran, beside
+// the tool, and says so.
 using System;
+using System.Diagnostics;
 using System.IO;
 
 internal static class Program
 {
 	private static void Main(string[] args)
 	{
-		File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestTool.log"), "ran" + Environment.NewLine);
+		File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestTool." + Process.GetCurrentProcess().Id + ".ran"), string.Join(" ", args));
 		Console.WriteLine("TestTool ran");
 	}
 }
