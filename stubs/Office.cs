@@ -7,13 +7,14 @@ using System.Reflection;
 
 namespace Microsoft.Office.Core
 {
-	public enum MsoControlType { msoControlCustom = 0, msoControlButton = 1, msoControlPopup = 10 }
+	public enum MsoControlType { msoControlButton = 1, msoControlPopup = 10 }
 
-	public enum MsoButtonStyle { msoButtonAutomatic = 0, msoButtonIcon = 1, msoButtonCaption = 2, msoButtonIconAndCaption = 3 }
+	public enum MsoButtonStyle { msoButtonIconAndCaption = 3 }
 
-	public enum MsoBarPosition { msoBarLeft = 0, msoBarTop = 1, msoBarRight = 2, msoBarBottom = 3, msoBarFloating = 4, msoBarPopup = 5, msoBarMenuBar = 6 }
+	public enum MsoBarPosition { msoBarTop = 1, msoBarMenuBar = 6 }
 
-	public enum MsoButtonState { msoButtonUp = 0, msoButtonDown = -1, msoButtonMixed = 2 }
+	/// <summary>The add-in names the type alone.</summary>
+	public enum MsoButtonState { }
 
 	public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
 
@@ -35,7 +36,7 @@ namespace Microsoft.Office.Core
 
 		public CommandBar Add(object Name, object Position, object MenuBar, object Temporary)
 		{
-			CommandBar bar = new CommandBar(m_bars, Name as string ?? "Custom " + (m_bars.Count + 1));
+			CommandBar bar = new CommandBar(m_bars, (string)Name);
 			m_bars.Add(bar);
 			return bar;
 		}
