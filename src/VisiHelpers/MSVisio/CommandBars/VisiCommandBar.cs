@@ -5,8 +5,9 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 {
 	/// <summary>
 	/// Encapsulates a Visio and Microsoft CommandBar and keeps its enabled state in line with the active window.
+	/// VisiCommandBarControl does the same for a single control by overriding SetEnabled.
 	/// </summary>
-	internal sealed class VisiCommandBar : IVisiCommandBar
+	internal class VisiCommandBar : IVisiCommandBar
 	{
 		
         private VisiCommandBar()
@@ -28,15 +29,23 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
         /// time.
         /// </summary>
         public VisiCommandBar(Visio.Application visioApplication, Office.CommandBar commandBar, ButtonEnabled enabledState)
+            : this(visioApplication, enabledState)
         {
             m_caption      = commandBar.Name;
+        }
+
+        /// <summary>
+        /// For a derived wrapper that overrides SetEnabled and has no bar of its own.
+        /// </summary>
+        protected VisiCommandBar(Visio.Application visioApplication, ButtonEnabled enabledState)
+        {
             m_enabledState = enabledState;
             m_visioApplication = visioApplication;
 
             VisioEvents_Connect();
         }
 
-        private void Dispose(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (!this.disposed)
             {
@@ -91,6 +100,14 @@ namespace Jalteren.VisiHelpers.MSVisio.CommandBars
 			}
 			
 			// only change enabled state if it indeed changes
+			SetEnabled(newState);
+		}
+
+		/// <summary>
+		/// Sets the bar's Enabled to newState.
+		/// </summary>
+		protected virtual void SetEnabled(bool newState)
+		{
 			Office.CommandBars commandBars = (Office.CommandBars) this.m_visioApplication.CommandBars;
 
 			Office.CommandBar visioCommandBar = commandBars[m_caption];
