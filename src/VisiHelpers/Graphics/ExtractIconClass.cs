@@ -14,25 +14,25 @@ namespace Jalteren.VisiHelpers.Graphics
 		/// An API call to get instance handler
 		/// </summary>
 		[DllImport("Kernel32.dll", EntryPoint="GetModuleHandle")]
-		private static extern int GetModuleHandle(string lpModuleName);
+		private static extern IntPtr GetModuleHandle(string lpModuleName);
 
 		/// <summary>
 		/// An API call to extract icon from file
 		/// </summary>
 		[DllImport("Shell32.dll", EntryPoint="ExtractIcon")]
-		private static extern IntPtr ExtractIcon(int hInst, string FileName, int nIconIndex);
+		private static extern IntPtr ExtractIcon(IntPtr hInst, string FileName, int nIconIndex);
 
 		/// <summary>
 		/// An API call to destroy an icon
 		/// </summary>
-		[DllImport("Shell32.dll", EntryPoint="DestroyIcon")]
+		[DllImport("User32.dll", EntryPoint="DestroyIcon")]
 		private static extern int DestroyIcon(IntPtr hIcon);
 
 		/// <summary>
 		/// An API call to extract icon-resources from file
 		/// </summary>
 		[DllImport("Shell32.dll", EntryPoint="ExtractIconEx")]
-		private static extern IntPtr ExtractIconEx(string FileName, int nIconIndex, int[] lgIcon, int[] smIcon, int nIcons);
+		private static extern IntPtr ExtractIconEx(string FileName, int nIconIndex, IntPtr[] lgIcon, IntPtr[] smIcon, int nIcons);
 
 		/// <summary>
 		/// Taking the FileName, and UINT type, SHFILEINFO structure
@@ -56,8 +56,8 @@ namespace Jalteren.VisiHelpers.Graphics
 			// Stays null when extraction throws, so callers must handle a null icon.
 			System.Drawing.Icon returnIcon = null;
 			// Single-element arrays because only one icon is requested; each receives one handle.
-			int[] largeIcon = new int[1];
-			int[] smallIcon = new int[1];
+			IntPtr[] largeIcon = new IntPtr[1];
+			IntPtr[] smallIcon = new IntPtr[1];
 			IntPtr hIcon;
 
 			try
@@ -66,10 +66,11 @@ namespace Jalteren.VisiHelpers.Graphics
 				// smallIcon first means largeIcon here ends up holding the small icon handle.
 				ExtractIconEx(fileName, iconIndex,smallIcon ,largeIcon , 1);
 				// Zero in this slot means no icon was extracted for this index.
-				hIcon = (IntPtr)largeIcon[0];
-				// FromHandle wraps the native handle without taking ownership, so disposing the
-				// Icon does not release it.
-				returnIcon = System.Drawing.Icon.FromHandle(hIcon);
+				hIcon = largeIcon[0];
+				// FromHandle wraps the native handle without taking ownership, so the returned
+				// Icon is a copy that owns its own handle, and the extracted one is destroyed.
+				returnIcon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(hIcon).Clone();
+				DestroyIcon(hIcon);
 			}
 			catch (Exception e)
 			{
@@ -112,8 +113,10 @@ namespace Jalteren.VisiHelpers.Graphics
 			// 256 is passed as the file attribute value that UseFileAttributes makes the shell
 			// use; the return value is ignored, so a failed call leaves hIcon zero.
 			SHGetFileInfo(strPath, 256, out sfi, (uint)cbFileInfo, flags);             
-			// The returned Icon wraps the shell-allocated handle without owning it.
-			return System.Drawing.Icon.FromHandle(sfi.hIcon);
+			// The returned Icon is a copy that owns its handle; the shell-allocated one is destroyed.
+			System.Drawing.Icon icon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(sfi.hIcon).Clone();
+			DestroyIcon(sfi.hIcon);
+			return icon;
 		}
 
 		/// <summary>
@@ -131,7 +134,8 @@ namespace Jalteren.VisiHelpers.Graphics
 			// instance argument of ExtractIcon.
 			ptr = ExtractIcon(GetModuleHandle(String.Empty), "Shell32.dll", icNo);
 			// A zero handle here means no icon exists at that index.
-			icon = System.Drawing.Icon.FromHandle(ptr);
+			icon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(ptr).Clone();
+			DestroyIcon(ptr);
 			return icon;
 		}
 
@@ -142,12 +146,12 @@ namespace Jalteren.VisiHelpers.Graphics
 			public int iIcon;
 			public uint dwAttributes;
 			/// <summary>
-			/// LPStr marshals these as ANSI strings, which matches the ANSI entry point used by
-			/// default.
+			/// Fixed ANSI buffers inside the struct, as the native struct holds them (MAX_PATH and
+			/// 80 characters), which matches the ANSI entry point used by default.
 			/// </summary>
-			[MarshalAs(UnmanagedType.LPStr)]
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
 			public string szDisplayName;
-			[MarshalAs(UnmanagedType.LPStr)] 
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)] 
 			public string szTypeName;
 			public SHFILEINFO(bool b)
 			{
