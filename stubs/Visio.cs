@@ -166,9 +166,19 @@ namespace Microsoft.Office.Interop.Visio
 			m_documents = documents;
 		}
 
-		/// <summary>Null: a drawing has no custom UI of its own.</summary>
-		public UIObject CustomMenus { get { return null; } }
-		public UIObject CustomToolbars { get { return null; } }
+		/// <summary>Null until the drawing is given custom UI of its own.</summary>
+		public UIObject CustomMenus { get; private set; }
+		public UIObject CustomToolbars { get; private set; }
+
+		public void SetCustomMenus(UIObject MenusObject)
+		{
+			CustomMenus = MenusObject;
+		}
+
+		public void SetCustomToolbars(UIObject ToolbarsObject)
+		{
+			CustomToolbars = ToolbarsObject;
+		}
 
 		public void Close()
 		{

@@ -83,7 +83,7 @@ namespace VisiTools.Tests
 		}
 
 		[Fact]
-		public void ClickParameter_TrimsItsKeys_LastActionWins_EmptyActionRunsNothing()
+		public void ClickParameter_TrimsItsKeys_LastActionWins_EmptyOrUnknownActionRunsNothing()
 		{
 			using (Host host = new Host().Tool("Test Tool", "TestTool", Host.ToolFile).Load())
 			{
@@ -91,6 +91,8 @@ namespace VisiTools.Tests
 				CommandBarControl menuItem = Host.Find(host.Menu("VisiTools").Controls, "Test Tool");
 
 				menuItem.Parameter = "/app=visitools/action=";
+				menuItem.Execute();
+				menuItem.Parameter = "/app=visitools/action=Gone";
 				menuItem.Execute();
 				menuItem.Parameter = "/app=visitools/ action=Unknown / action=TestTool ";
 				menuItem.Execute();

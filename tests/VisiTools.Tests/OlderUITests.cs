@@ -51,7 +51,14 @@ namespace VisiTools.Tests
 				Assert.Equal(new[] { "Test Tool", "TestTool", "Test Tool", "TestTool" }, new[] { menuItem.Caption, menuItem.AddOnName, toolbarItem.Caption, toolbarItem.AddOnName });
 				Assert.False(menuItem.Enabled || toolbarItem.Enabled);
 
-				host.Visio.Documents.Add("d1");
+				Visio.Document drawing = host.Visio.Documents.Add("d1");
+				Assert.True(menuItem.Enabled && toolbarItem.Enabled);
+
+				// A drawing's own menus may hold the VisiTools menu without this tool's item.
+				Visio.UIObject ownMenus = host.Visio.CustomMenus.Clone;
+				ownMenus.MenuSets.get_ItemAtID(DrawingSet).Menus[7].MenuItems[0].AddOnName = "OtherTool";
+				drawing.SetCustomMenus(ownMenus);
+				host.Visio.Documents.Add("d2");
 				Assert.True(menuItem.Enabled && toolbarItem.Enabled);
 
 				// A click on the item has the host run its add-on.

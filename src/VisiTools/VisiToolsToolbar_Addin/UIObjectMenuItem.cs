@@ -108,9 +108,9 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
                      break;
                   }
                }
-					// When the parent exists but no item carries the addon name, a null entry is
-					// added.
-					tempArraylist.Add(visioMenuItem);
+					// When the parent exists but no item carries the addon name, no entry is added.
+					if(visioMenuItem != null)
+						tempArraylist.Add(visioMenuItem);
 				}
 				return tempArraylist;
 			}

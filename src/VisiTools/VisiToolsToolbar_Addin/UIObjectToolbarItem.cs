@@ -102,9 +102,9 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 
 
 		/// <summary>
-		/// Returns one entry per UIObject searched: the application's custom toolbars first, then
-		/// each document's that has any. An entry is null when the parent toolbar holds no item
-		/// with the stored add-on name.
+		/// Returns one entry per UIObject that holds the parent toolbar: the application's custom
+		/// toolbars first, then each document's that has any. An entry is null when the parent
+		/// toolbar holds no item with the stored add-on name.
 		/// </summary>
 		internal ArrayList VisioToolbarItems
 		{
@@ -140,10 +140,9 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 						}
 					}
 
-					// If any UIObject lacks the parent toolbar, the whole result is null, even
-					// when earlier UIObjects matched. UpdateState then changes nothing.
+					// A UIObject without the parent toolbar adds no entry.
 					if (parentToolbar == null)
-						return null;
+						continue;
 
 					Visio.ToolbarItem toolbarItem = null;
 					Visio.ToolbarItems toolbarItems = parentToolbar.ToolbarItems;

@@ -289,8 +289,13 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
         {
             if (addonName.Length > 0)
             {
-                // Only failures of Run are ignored; the Addons lookup is outside the try.
-                Microsoft.Office.Interop.Visio.Addon targetAddon = GetInstance.VisioApplication.Addons[addonName];
+                // The lookup throws for a name that is not loaded; like a failed Run, that is ignored.
+                Microsoft.Office.Interop.Visio.Addon targetAddon = null;
+                try
+                {
+                    targetAddon = GetInstance.VisioApplication.Addons[addonName];
+                }
+                catch (System.Exception) { }
                 if (targetAddon != null)
                 {
                     try

@@ -213,16 +213,16 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 		#region UI UPDATING METHODS
 		internal void ForceUIUpdate()
 		{
-			try
+			// Each item has its own try, so an exception from one item, which is not reported,
+			// does not skip the later items.
+			foreach (UIItem uiItem in m_listOfUIItems)
 			{
-				// The try encloses the whole loop, so an exception from one item skips all later
-				// items and is not reported.
-				foreach (UIItem uiItem in m_listOfUIItems)
+				try
 				{
 					uiItem.UpdateState();
 				}
+				catch (Exception) {}
 			}
-			catch (Exception) {}
 		}
 		#endregion UI UPDATING METHODS
 
@@ -251,8 +251,8 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 						warningForm.ShowDialog();
 						// Close the check version form
 						warningForm.Close();
-						warningForm = null;
 					}
+					warningForm.Dispose();
 					return successful;
 				}
 
