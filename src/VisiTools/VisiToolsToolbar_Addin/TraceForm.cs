@@ -48,6 +48,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
         {
             if( disposing )
             {
+                System.Diagnostics.Trace.Listeners.Remove(m_visiToolTraceListener);
                 if (components != null)
                 {
                     components.Dispose();

@@ -8,20 +8,21 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
 		private VisiToolDebugTracer() {}
 		
 		public static void PostTraceMessage( string debugMessage) {
-			// The form is only created on first use, by either posting or showing.
-			if ( m_traceForm == null) {
+			// The form is only created on first use, by either posting or showing, and again
+			// once a closed one has been disposed.
+			if ( m_traceForm == null || m_traceForm.IsDisposed) {
 				m_traceForm = new TraceForm();
 			}			
 			m_traceForm.PostTraceMessage( debugMessage );
 		}
 		
 		public static void ShowTraceWindow(bool onTop) {
-			if ( m_traceForm == null) {
+			if ( m_traceForm == null || m_traceForm.IsDisposed) {
 				m_traceForm = new TraceForm();
 			}			
 			
-			// TopLevel is set before Show so the form is displayed in the requested mode.
-			m_traceForm.TopLevel = onTop;
+			// TopMost is set before Show so the form is displayed in the requested mode.
+			m_traceForm.TopMost = onTop;
 			
 			m_traceForm.Show();
 		}
