@@ -55,6 +55,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 							//Do nothing
 						}
 					}
+					tempKey.Close();
 				}
 
 			}
@@ -93,6 +94,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 							//Do nothing
 						}
 					}
+					tempKey.Close();
 				}
 
 			}
@@ -118,6 +120,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 		public static bool GetToolsFromReg(ref ArrayList listOfRegisteredVisiTool)
 		{
 			RegistryKey visiToolswinKey = null;
+			RegistryKey tempKey = null;
 			try
 			{
 				//The list that will contain the registered VisioTools
@@ -139,7 +142,6 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				subKeyNames = visiToolswinKey.GetSubKeyNames();
 				for(int i = 0; i <= visiToolswinKey.SubKeyCount - 1; i++)
 				{
-					RegistryKey tempKey;
 					tempKey = visiToolswinKey.OpenSubKey(subKeyNames[i]);
 					if(tempKey == null)
 						return false;
@@ -194,6 +196,8 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 			{
 				if(visiToolswinKey != null)
 					visiToolswinKey.Close();
+				if(tempKey != null)
+					tempKey.Close();
 			}
 			return true;
 		}
@@ -213,6 +217,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				return false;
 
 			int enableMenu = Convert.ToInt32(visiToolsBaseRegKey.GetValue("EnableMenu"));
+			visiToolsBaseRegKey.Close();
 			return Convert.ToBoolean(enableMenu);
 		}
 
@@ -227,6 +232,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				return false;
 
 			int enableMenu = Convert.ToInt32(visiToolsBaseRegKey.GetValue("EnableToolbar"));
+			visiToolsBaseRegKey.Close();
 			return Convert.ToBoolean(enableMenu);
 		}
 
@@ -241,6 +247,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				return false;
 
 			int visio10Compatible = Convert.ToInt32(visiToolsBaseRegKey.GetValue("Visio10Compatible"));
+			visiToolsBaseRegKey.Close();
 			return Convert.ToBoolean(visio10Compatible);
 		}
 
@@ -265,6 +272,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				useUIObject = Convert.ToInt32(visiToolsBaseRegKey.GetValue("UseUIObject"));
 			}
 			catch {}
+			visiToolsBaseRegKey.Close();
 
 			return Convert.ToBoolean(useUIObject);
 		}
@@ -288,6 +296,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				return true;
 
 			int showWarning = Convert.ToInt32(visiToolsBaseRegKey.GetValue("ShowWarnings"));
+			visiToolsBaseRegKey.Close();
 			return Convert.ToBoolean(showWarning);
 		}
 
@@ -308,6 +317,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				return;
 
 			visiToolsBaseRegKey.SetValue("ShowWarnings", Convert.ToInt32(newValue).ToString());
+			visiToolsBaseRegKey.Close();
 		}
 
 		/// <summary>
@@ -330,6 +340,8 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 			}
 			if(baseKey == null)
 				keyName = string.Empty;
+			else
+				baseKey.Close();
 			return keyName;
 		}
 
@@ -345,10 +357,10 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				switch(hive)
 				{
 					case RegistryHive.LocalMachine:
-						Registry.LocalMachine.CreateSubKey(visiToolsBaseKeyName);
+						Registry.LocalMachine.CreateSubKey(visiToolsBaseKeyName).Close();
 						break;
 					case RegistryHive.CurrentUser:
-						Registry.CurrentUser.CreateSubKey(visiToolsBaseKeyName);
+						Registry.CurrentUser.CreateSubKey(visiToolsBaseKeyName).Close();
 						break;
 				}
 			}
