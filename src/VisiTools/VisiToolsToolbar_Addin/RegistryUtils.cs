@@ -231,9 +231,9 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 			if(visiToolsBaseRegKey == null)
 				return false;
 
-			int enableMenu = Convert.ToInt32(visiToolsBaseRegKey.GetValue("EnableToolbar"));
+			int enableToolbar = Convert.ToInt32(visiToolsBaseRegKey.GetValue("EnableToolbar"));
 			visiToolsBaseRegKey.Close();
-			return Convert.ToBoolean(enableMenu);
+			return Convert.ToBoolean(enableToolbar);
 		}
 
 		public static bool GetVisio10CompatibleRegSetting()

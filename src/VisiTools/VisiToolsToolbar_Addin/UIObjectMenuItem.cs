@@ -66,7 +66,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
          /// </summary>
 		internal ArrayList VisioMenuItems {
 			get {
-				ArrayList tempArraylist = new ArrayList();
+				ArrayList foundMenuItems = new ArrayList();
 				ArrayList documentMenus = new ArrayList();
 
 				// Application-level custom menus come first, then those of each document that has
@@ -110,9 +110,9 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
                }
 					// When the parent exists but no item carries the addon name, no entry is added.
 					if(visioMenuItem != null)
-						tempArraylist.Add(visioMenuItem);
+						foundMenuItems.Add(visioMenuItem);
 				}
-				return tempArraylist;
+				return foundMenuItems;
 			}
 		}
 
@@ -164,15 +164,15 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
 		private void VisioUpdateUI() {
 			// The item may appear in the application menus and in any document's menus, so all of
 			// them are refreshed.
-			Visio.UIObject myApplicationUI = VT_Application.GetInstance.VisioApplication.CustomMenus;
-			if (myApplicationUI != null) {
-				myApplicationUI.UpdateUI();
+			Visio.UIObject customMenus = VT_Application.GetInstance.VisioApplication.CustomMenus;
+			if (customMenus != null) {
+				customMenus.UpdateUI();
 			}
 
 			foreach (Visio.Document visioDocument in VT_Application.GetInstance.VisioApplication.Documents) {
-				myApplicationUI = visioDocument.CustomMenus;
-				if (myApplicationUI != null) { 
-					myApplicationUI.UpdateUI();
+				customMenus = visioDocument.CustomMenus;
+				if (customMenus != null) { 
+					customMenus.UpdateUI();
 				}
 			}
 		}
