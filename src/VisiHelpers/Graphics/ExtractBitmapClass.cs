@@ -84,7 +84,7 @@ namespace Jalteren.VisiHelpers.Graphics
 				hImageLibrary = LoadLibrary(filename);
 				// LoadLibrary returns zero on failure; this converts it into an exception so it
 				// goes through the shared error handler.
-				if(hImageLibrary == (IntPtr)0)
+				if(hImageLibrary == IntPtr.Zero)
 				{
 					throw new ApplicationException("LoadLibrary Failed for file: " + filename);
 				}
@@ -102,7 +102,7 @@ namespace Jalteren.VisiHelpers.Graphics
 			{
 				// The finally block frees the module on both success and failure, but only when
 				// loading succeeded.
-				if(hImageLibrary != (IntPtr)0)
+				if(hImageLibrary != IntPtr.Zero)
 				{
 					FreeLibrary(hImageLibrary);
 				}

@@ -215,7 +215,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				// *** Standard items first ***
 				
 				// About button (global, always enabled)
-				AddMenuItem(newMenu, Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.menu_ShowAbout_Caption, Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.menu_ShowAbout_ToolTip, null, null, true, "VT_ShowAbout", ButtonEnabled.AlwaysActive);
+				AddMenuItem(newMenu, Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.menu_ShowAbout_Caption, Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.menu_ShowAbout_ToolTip, null, null, true, MarkerEventApplicationActions.ShowAbout, ButtonEnabled.AlwaysActive);
 
 				// *** VisiTools Stuff ***
 				for (int i = m_listOfRegisteredVisiTools.Count - 1; i >= 0; i--)

@@ -259,7 +259,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
             // "VT_ShowAbout" is handled here; every other name goes to RunVisiTool as an addon
             // name.
             switch(action) {
-                case "VT_ShowAbout":
+                case MarkerEventApplicationActions.ShowAbout:
                     OnMarkerActionShowAbout();
                     break;
                 default:
