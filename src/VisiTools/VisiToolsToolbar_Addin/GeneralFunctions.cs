@@ -53,16 +53,13 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
                 lineNumber = stackFrame.GetFileLineNumber();
                 fileName = stackFrame.GetFileName();
 
-                VT_Application visApp;
-                visApp = VT_Application.GetInstance;
-
                 using (TerminalForm f = new TerminalForm())
                 {
                     f.ErrorMessage = caption + ":\r\n\r\nLine number: " + lineNumber.ToString() + "\r\n" + "File: " + fileName + "\r\n" + description;
 
                     // Owning the dialog by the application's main window keeps it modal over that
                     // window rather than floating free.
-                    System.Windows.Forms.IWin32Window owner = new GeneralFunctions.Win32Window((IntPtr)visApp.VisioApplication.WindowHandle32);
+                    System.Windows.Forms.IWin32Window owner = new GeneralFunctions.Win32Window((IntPtr)VT_Application.GetInstance.VisioApplication.WindowHandle32);
                     f.ShowDialog(owner);
                 }
             }

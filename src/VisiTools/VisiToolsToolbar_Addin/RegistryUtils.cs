@@ -48,8 +48,6 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 						break;
 					if(tempKey.ValueCount > 0)
 					{
-						string[] valueNames;
-						valueNames = tempKey.GetValueNames();
 						for(int j = 0; j <= tempKey.ValueCount - 1; j++)
 						{
 							//Do nothing
@@ -87,8 +85,6 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 						break;
 					if(tempKey.ValueCount > 0)
 					{
-						string[] valueNames;
-						valueNames = tempKey.GetValueNames();
 						for(int j = 0; j <= tempKey.ValueCount - 1; j++)
 						{
 							//Do nothing

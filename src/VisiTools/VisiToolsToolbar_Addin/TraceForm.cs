@@ -123,7 +123,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
         private void btnCopy_Click(object sender, System.EventArgs e)
         {
             // Copies the whole trace text, not just the current selection.
-            Clipboard.SetDataObject(this.txtDebugText.Text.ToString());
+            Clipboard.SetDataObject(this.txtDebugText.Text);
         }
     }
 }

@@ -123,9 +123,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 		{
 			// The list is filled through the ref argument. BuildUI ignores this result and reads
 			// m_listOfRegisteredVisiTools directly afterwards.
-			bool retVal = RegistryUtils.GetToolsFromReg(ref m_listOfRegisteredVisiTools);
-
-			return retVal;
+			return RegistryUtils.GetToolsFromReg(ref m_listOfRegisteredVisiTools);
 		}
 
 
@@ -190,7 +188,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 				// The third argument is the Tag, not the caption. It matches because the new
 				// menu's Tag is set to the caption below, so changing either lets duplicate menus
 				// build up across loads.
-				existingMenu = (Office.CommandBarPopup) MenuBar.FindControl(Office.MsoControlType.msoControlPopup, 1, Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.caption_MainMenu, true, true);
+				existingMenu = MenuBar.FindControl(Office.MsoControlType.msoControlPopup, 1, Jalteren.VisiTools.VisiToolsToolbar_Addin.Properties.Resources.caption_MainMenu, true, true);
 				if (existingMenu != null)
 					existingMenu.Delete(false);
 

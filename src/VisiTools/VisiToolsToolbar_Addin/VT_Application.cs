@@ -228,7 +228,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
             for (int i = 0; i < tokens.Length; i++) {
                 // The slash is put back so the StartsWith tests match, and spaces are trimmed:
                 // "/app=X/ action=Y " gives "/app=X" and "/action=Y".
-                tokens.SetValue("/" + tokens.GetValue(i).ToString().Trim(), i);
+                tokens[i] = "/" + tokens[i].Trim();
             }
 
             // When a key appears twice, the last value wins. app is only traced; only action

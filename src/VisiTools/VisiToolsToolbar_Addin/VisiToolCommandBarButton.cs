@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Microsoft.Office.Interop.Visio;
-using Jalteren.Resources;
 
 namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
         /// <summary>
@@ -119,14 +118,6 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin {
 		internal override void UpdateState() {
 			// An empty tag skips all updates. Tag must not be null here, since its Length is read.
 			if (m_tag.Length>0) {
-				string menuCaptionResource = ResourceSingleton.GetString(
-					this.GetType().Namespace + ".VisiToolsToolbar_Addin",
-					"visiTools_ToolbarCaption");
-
-				string toolbarItemCaptionResource = ResourceSingleton.GetString(
-					this.GetType().Namespace + ".VisiToolsToolbar_Addin",
-					"visiTools_MenuCaption");
-
 				bool enabled = false;
 
 				// Types: 

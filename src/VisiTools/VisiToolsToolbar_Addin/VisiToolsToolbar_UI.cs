@@ -236,8 +236,6 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 			bool successful = false;
 			try
 			{
-				string visioVer = VT_Application.GetInstance.VisioApplication.Version;
-
 				// Unless the compatibility setting is on, host version "10.0" stops the build. A
 				// warning may be shown, false is returned, and no tools are loaded.
 				if (!RegistryUtils.GetVisio10CompatibleRegSetting() && (VT_Application.GetInstance.VisioApplication.Version == "10.0")) 
@@ -308,9 +306,7 @@ namespace Jalteren.VisiTools.VisiToolsToolbar_Addin
 
 		private bool BuildListOfRegisteredAddons()
 		{
-			bool successful = RegistryUtils.GetToolsFromReg(ref m_listOfRegisteredVisiTools);				
-
-			return successful;
+			return RegistryUtils.GetToolsFromReg(ref m_listOfRegisteredVisiTools);
 		}
 		private bool BuildVisiToolsMenu()
 		{
